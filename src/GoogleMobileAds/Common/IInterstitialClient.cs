@@ -1,0 +1,34 @@
+using System;
+
+namespace GoogleMobileAds.Common
+{
+    using GoogleMobileAds.Api;
+    using UnityEngine;
+
+    /// <summary>
+    /// Platform side of a full-screen ad; IsLoaded tells whether ShowInterstitial has an ad to
+    /// show.
+    /// </summary>
+    public interface IInterstitialClient
+    {
+        event EventHandler<EventArgs> OnAdLoaded;
+
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        event EventHandler<EventArgs> OnAdOpening;
+
+        event EventHandler<EventArgs> OnAdClosed;
+
+        event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        void CreateInterstitialAd(string adUnitId);
+
+        void LoadAd(AdRequest request);
+
+        bool IsLoaded();
+
+        void ShowInterstitial();
+
+        void DestroyInterstitial();
+    }
+}
