@@ -254,8 +254,8 @@ public class PlayerControl : MonoBehaviour
         var collider = obj.AddComponent<BoxCollider2D> ();
         collider.isTrigger = true;
 
-        var ext = obj.AddComponent<PlayerColliderExtension> ();
-        ext.actionTriggerStay = on_trigger_stay;
+        var ext = obj.AddComponent<PlayerDrivebyCollider> ();
+        ext.onDriveby = on_trigger_stay;
 
         return collider;
     }

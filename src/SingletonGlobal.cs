@@ -287,6 +287,7 @@ public class SingletonGlobal : MonoBehaviour
 		data.total_distance += distance;
 
 		distance += data.progress;
+		data.progress = 0;
 
 		while (distance > 0 && data.level < DataUser.PROGRESS_REQUIRED.Length)
 		{
@@ -351,6 +352,7 @@ public class SingletonGlobal : MonoBehaviour
 	    #if UNITY_ANDROID
 		adUnitIdBanner = "ca-app-pub-0000000000000000/0000000000";
 		adUnitIdVideo = "ca-app-pub-0000000000000000/1111111111";
+		MobileAds.Initialize ("ca-app-pub-0000000000000000~0000000000");
 		#else
 		adUnitIdBanner = "unused";
 		adUnitIdVideo = "unused";
