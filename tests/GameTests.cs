@@ -104,8 +104,11 @@ public class GameTests
     {
         Run ();
         var player = scene.player;
+        var road = Car.transform.parent;
+        float y = road.position.y;
         Do ("touch 1000 1000", "wait 0.5");
         Assert.InRange (player.transform.position.x, 0.1f, 3.8f);
+        Assert.InRange (road.position.y, y - 3f, y - 2f);
         Do ("wait 3");
         Assert.Equal (player.offset_size, player.transform.position.x, 3);
         float cruising = player.GetElapsedSpeed ();

@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public override bool Equals (object other) => other is Vector2 v && this == v;
         public override int GetHashCode () => (x, y).GetHashCode ();
-        public override string ToString () => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -57,8 +56,6 @@ namespace UnityEngine
         public static Vector3 operator * (Vector3 a, float d) => new Vector3 (a.x * d, a.y * d, a.z * d);
 
         public static Vector3 Scale (Vector3 a, Vector3 b) => new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z);
-
-        public override string ToString () => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     public struct Color
@@ -79,7 +76,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float width, height;
+        public float width;
     }
 
     public static class Mathf

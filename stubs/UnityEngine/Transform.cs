@@ -55,6 +55,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta;
 
-        public Rect rect => new Rect { width = sizeDelta.x, height = sizeDelta.y };
+        public Rect rect => new Rect { width = sizeDelta.x };
     }
 }
