@@ -40,7 +40,7 @@ namespace UnityEngine
 
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
-        internal override bool Dead => destroyed || gameObject.destroyed;
+        internal override bool Dead => gameObject.destroyed;
 
         public T GetComponent<T> () => gameObject.GetComponent<T> ();
 
