@@ -124,6 +124,11 @@ public class AIControl : MonoBehaviour
     {
         if (explode_on_crash)
         {
+            // Explodes once; the player still overlapping the wreck sets off nothing more.
+            if (!GetComponent<SpriteRendererAnimAddon>().enabled)
+            {
+                return;
+            }
             GetComponent<SpriteRendererAnimAddon>().enabled = false;
             GetComponent<SpriteRenderer>().sprite = dead_sprite;
             if (dead_sound != null)

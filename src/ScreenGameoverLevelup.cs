@@ -49,6 +49,8 @@ public class ScreenGameoverLevelup : MonoBehaviour
         var old_percent = SingletonGlobal.instance.data.tmp_progress;
 
         level_text.text = from_level.ToString ();
+        levelupFillRect.x = levelupFillSize * old_percent;
+        levelupFill.sizeDelta = levelupFillRect;
 
         main_interface.ReportScore ();
 

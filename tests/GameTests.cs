@@ -198,7 +198,14 @@ public class GameTests
         Run (invulnerable: 0f);
         scene.ui.continue_count = 0;
         Do ("wait 4");
-        var said = Crash (Car) + Do ("wait 1");
+        Car.transform.position = scene.player.transform.position;
+        while (!scene.levelup.gameObject.activeSelf)
+        {
+            Engine.Frame ();
+        }
+        // Before it fills, the bar shows the progress so far: none on a new save.
+        Assert.Equal (0f, scene.levelup.levelupFill.sizeDelta.x);
+        var said = Do ("wait 3");
         Assert.Equal ((2, 100), (Data.level, Data.points));
         Assert.Contains ("anim Levelup: GameoverLevelup", said);
         Assert.Equal (("2", "100"), (scene.levelup.level_text.text, scene.levelup.reward_credit_text.text));
