@@ -210,7 +210,7 @@ public class PlayerControl : MonoBehaviour
 
         var x = pos.x - transform.position.x;
         var y = pos.y - transform.position.y;
-        var theta = 57.29578f * Mathf.Atan2(y, x) + 90;
+        var theta = Mathf.Rad2Deg * Mathf.Atan2(y, x) + 90;
 
         return theta;
     }

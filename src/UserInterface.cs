@@ -15,7 +15,7 @@ public class UserInterface : MonoBehaviour
 	public AudioSource audio_bgm;
 	public AudioSource audio_bgm_ingame;
 
-	float main_bmg_volume = 0.25f;
+	float main_bgm_volume = 0.25f;
 
 	public AudioSource current_ingame_bgm;
 

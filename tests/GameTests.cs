@@ -9,8 +9,8 @@ using Xunit;
 // The engine's state is static: the tests run one at a time, each with its own saved data.
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// One test a job of JOBS.md on the start's scene, through its commands, then the rules the jobs
-// rest on.
+// One test for each thing a player does on the start's scene, through its commands, then the
+// rules that these rest on.
 public class GameTests
 {
     readonly string save = Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".json");

@@ -82,6 +82,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Deg2Rad = (float)Math.PI / 180f;
+        public const float Rad2Deg = 180f / (float)Math.PI;
 
         public static float Clamp01 (float value) => Clamp (value, 0f, 1f);
         public static float Clamp (float value, float min, float max) => value < min ? min : value > max ? max : value;
