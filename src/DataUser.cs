@@ -39,7 +39,7 @@ public class DataUser
             sum += mul;
         }
 
-        var dist_ratio = (float)total / sum;
+        var dist_ratio = total / sum;
 
         for (var i = 0; i < count; i++)
         {

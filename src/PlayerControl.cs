@@ -198,8 +198,7 @@ public class PlayerControl : MonoBehaviour
     float GetTouchInputOffset()
     {
         Vector2 pos = GetTouchPos();
-        var v = transform.position.x - pos.x;
-        return v;
+        return transform.position.x - pos.x;
     }
 
     float GetTouchInputAngle()

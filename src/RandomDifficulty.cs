@@ -15,7 +15,7 @@ public class RandomDifficulty : MonoBehaviour
             sure = true;
         else if (diff >= difficulty) 
         {
-            var ratio = 0.5f + ((float)diff - (float)difficulty) / difficulty;
+            var ratio = 0.5f + ((float)diff - difficulty) / difficulty;
             sure = Random.value < ratio; 
         }
 

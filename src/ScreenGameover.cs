@@ -130,7 +130,7 @@ public class ScreenGameover : MonoBehaviour
 
     public System.Collections.IEnumerator SequenceHide ()
     {
-        if ((anim == null))
+        if (anim == null)
             anim = GetComponent <AnimationAddon> ();
 
         if (hidden)

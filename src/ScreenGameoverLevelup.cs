@@ -28,8 +28,7 @@ public class ScreenGameoverLevelup : MonoBehaviour
 
         anim = GetComponent <AnimationAddon> ();
 
-        var size = levelupFill.rect.width;
-        levelupFillSize = size;
+        levelupFillSize = levelupFill.rect.width;
         levelupFillRect = levelupFill.sizeDelta;
     }
 

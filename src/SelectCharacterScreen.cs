@@ -27,14 +27,14 @@ public class SelectCharacterScreen : MonoBehaviour
     public void Reset ()
     {
         base_entry.gameObject.SetActive (false);
-        var entries = base.transform.GetComponentsInChildren<SelectCharacterEntry> ();
+        var entries = transform.GetComponentsInChildren<SelectCharacterEntry> ();
         foreach (var e in entries)
             if (e != base_entry)
                 Destroy (e.gameObject);
 
         foreach (var c in SingletonGlobal.instance.characters) {
             var copy = Instantiate<SelectCharacterEntry> (base_entry);
-            copy.transform.SetParent (base.transform);
+            copy.transform.SetParent (transform);
             copy.transform.localPosition = Vector3.zero;
             copy.transform.localScale = Vector3.one;
             copy.gameObject.SetActive (true);
@@ -80,7 +80,7 @@ public class SelectCharacterScreen : MonoBehaviour
                 end_drag_index = start_drag_index - 1;
 
             end_drag_index = Mathf.Clamp (end_drag_index, 0, SingletonGlobal.instance.characters.Count - 1);
-            snapping_target = Vector3.left * (float)end_drag_index * screen_width;
+            snapping_target = Vector3.left * end_drag_index * screen_width;
         }
 
         if (!dragging) {

@@ -313,7 +313,7 @@ public class SingletonGlobal : MonoBehaviour
 		}
 		else
 		{
-			data.tmp_progress = (float)data.progress / (float)DataUser.PROGRESS_REQUIRED [data.level];
+			data.tmp_progress = (float)data.progress / DataUser.PROGRESS_REQUIRED [data.level];
 		}
 
 		SaveData ();
